@@ -191,8 +191,8 @@ public static class PlayerPrefs
 {
     static readonly Dictionary<string, int> unsaved = new();
 
-    public static int GetInt(string key, int defaultValue) => unsaved.GetValueOrDefault(key,
-        File.Exists(key + ".pref") ? int.Parse(File.ReadAllText(key + ".pref")) : defaultValue);
+    public static int GetInt(string key, int defaultValue) => unsaved.TryGetValue(key, out int value) ? value
+        : File.Exists(key + ".pref") ? int.Parse(File.ReadAllText(key + ".pref")) : defaultValue;
 
     public static void SetInt(string key, int value) => unsaved[key] = value;
 
