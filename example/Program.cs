@@ -15,7 +15,7 @@ public static class Program
         Console.WriteLine(Launch());
         for (string line; !Application.quitting && (line = Console.ReadLine()) != null; )
         {
-            Console.WriteLine(Play(line.Trim()));
+            Console.WriteLine(Play(line));
         }
     }
 

@@ -15,7 +15,7 @@ public class Cannon : MonoBehaviour
     public GameObject[] bubblePrefabs;
     public Transform firePoint;
 
-    private bool isPowerIncreasing = false;
+    public bool isPowerIncreasing = false;
     private Coroutine powerCoroutine;
 
     public void InitiateCannon()

@@ -61,6 +61,7 @@ public class GameController : MonoBehaviour
         {
             cannon.ShootBubble();
             targetPanel.ClearPanel();
+            isGamePlaying = false;
             
             if (lives != 0)
             {
@@ -117,7 +118,7 @@ public class GameController : MonoBehaviour
         buttonSFX.Play();
         Time.timeScale = 1;
         pausePanel.SetActive(false);
-        isGamePlaying = true;
+        isGamePlaying = cannon.isPowerIncreasing;
     }
 
     public void MainMenu()

@@ -31,7 +31,7 @@ public class MonoBehaviour
 
     IEnumerator Call(string methodName)
     {
-        GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(this, null);
+        GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.NonPublic)?.Invoke(this, null);
         yield break;
     }
 
@@ -89,7 +89,6 @@ public class GameObject
     public readonly Transform transform = new();
     internal readonly List<MonoBehaviour> behaviours = new();
 
-    // A prefab is an asset, not in the scene.
     public GameObject(bool asset = false)
     {
         if (!asset)

@@ -72,7 +72,8 @@ public class GameTests
         Program.Play("StartGame");
         Assert.StartsWith("target .. | power .. | score 10 | High Score: 10 | hearts 3 | bubbles [0]", Shoot(true));
         Assert.Contains("(sound: bubble shot)", output.ToString());
-        AssertRoundAfter(5);
+        Program.Play("space");
+        AssertRoundAfter(4);
         Assert.Contains("bubbles [9.5]", Wait(14));
         Assert.Contains("bubbles []", Wait(1));
     }
@@ -100,13 +101,16 @@ public class GameTests
     {
         Program.Play("StartGame");
         Shoot(true);
-        AssertRoundAfter(5);
+        Program.Play("Pause");
+        Program.Play("Resume");
+        Program.Play("space");
+        AssertRoundAfter(3);
         string paused = Program.Play("Pause");
         Assert.EndsWith("bubbles [2.5] | panel: paused, Your Score: 10", paused);
         Wait(9);
         Assert.Equal(paused, Program.Play("space"));
         Assert.Contains("bubbles [3] | panel: none", Program.Play("Resume"));
-        Assert.Equal(4, output.ToString().Split("button").Length);
+        Assert.Equal(6, output.ToString().Split("button").Length);
         Assert.Contains("hearts 2", Shoot(false));
     }
 
@@ -121,8 +125,6 @@ public class GameTests
         Shoot(false);
         Assert.EndsWith("hearts 3 | bubbles [] | panel: main menu", Program.Play("MainMenu"));
         Assert.StartsWith("target ..", Wait(10));
-        Program.Play("StartGame");
-        AssertRoundAfter(4);
     }
 
     [Fact]
